@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Constants
+{
+    // game cells offset
+    public const float CellsOffset = 2;
+}
