@@ -1,0 +1,6 @@
+public enum DrawingType
+{
+    None,
+    Paint,
+    Cross
+}

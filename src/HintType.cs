@@ -1,0 +1,5 @@
+public enum HintType
+{
+    Type_1,
+    Type_2
+}
