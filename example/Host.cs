@@ -264,10 +264,7 @@ namespace Example
                 }
                 Output.WriteLine(row + "  " + Clues(left, i));
             }
-            for (int j = 0; j < gameplay.ColomnsCount; j++)
-            {
-                Output.WriteLine($"  column {j + 1}: {Clues(up, j)}");
-            }
+            Output.WriteLine("  columns: " + string.Join(" | ", Enumerable.Range(0, gameplay.ColomnsCount).Select(j => Clues(up, j))));
         }
 
         private static string Clues(ColorNumbers numbers, int line)

@@ -18,6 +18,7 @@ namespace Example
             Engine.RegisterScene(Scenes.Loader, BuildLoader);
             Engine.RegisterScene(Scenes.Title, BuildTitle);
             Engine.RegisterScene(Scenes.Home, BuildHome);
+            Engine.RegisterScene(Scenes.Gameplay, BuildGameplay);
         }
 
         #region Helpers

@@ -44,6 +44,17 @@ public abstract class GameTest : IDisposable
 
     protected static void NewProfile(string name) => Do("type PlayerController.PlayerNameInputField " + name, "call PlayerController.CreatePlayer");
 
+    // A new profile on Casual, every level open, then the home map's call that opens the level.
+    protected static GameplayController Level(int number)
+    {
+        Host.Start();
+        NewProfile("Ann");
+        Do("call TitleController.Play", "call TitleController.EnableDifficultyWindow off");
+        PlayerController.Instance.CurrentPlayerData.LevelsData.ForEach(level => level.IsOpen = true);
+        Do("call TitleController.Play", "call HomeController.OpenLevel " + number);
+        return GameplayController.Instance;
+    }
+
     // The n-th component of the type in the scene, inactive ones included.
     protected static T The<T>(int number = 1) => (T)(object)UnityEngine.Object.FindObjectsOfType(typeof(T), true)[number - 1];
 
