@@ -89,6 +89,15 @@ namespace Example
             animation.GameplayAnimator = animation.gameObject.AddComponent<Animator>();
             animation.AnimationText = animation.gameObject.AddComponent<TextMeshProUGUI>();
 
+            OwlGameplay owl = Add<OwlGameplay>("Owl");
+            owl.Head = Object("Head", owl.gameObject).transform;
+            owl.Sensitivity = 1;
+            CameraNormolizer normalizer = Add<CameraNormolizer>("Main Camera");
+            Set(normalizer, "currentCamera", normalizer.gameObject.AddComponent<Camera>());
+            normalizer.OrthographicSize = 5;
+            normalizer.WidthAspectRatio = 16;
+            normalizer.HeightAspectRatio = 10;
+
             TutorialController tutorial = Add<TutorialController>("Tutorial");
             tutorial.Pages.Add(TutorialPage(tutorial, 1, "Pick a colour", "Drag along a line to paint its cells", "A wrong cell is a mistake"));
             tutorial.Pages.Add(TutorialPage(tutorial, 2, "Use the second hint", "Choose a cell: it and its neighbours are solved"));
@@ -102,7 +111,7 @@ namespace Example
             foreach (string step in steps)
             {
                 TutorialStep tutorialStep = Add<TutorialStep>("Step", page.gameObject, false);
-                Text("Text", tutorialStep.gameObject, step);
+                Text("Tutorial Step", tutorialStep.gameObject, step);
                 page.PageSteps.Add(tutorialStep);
             }
             return page;

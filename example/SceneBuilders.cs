@@ -232,6 +232,22 @@ namespace Example
             title.DifficultyDiscriptionText = Text("Description", title.DifficultyWindow);
             title.SkeletonAnimation = Add<SkeletonAnimation>("Owl", title.gameObject);
             title.SkeletonAnimation.AnimationState.SetAnimation(0, "Start", false);
+
+            Logo logo = Add<Logo>("Logo");
+            logo.CurrentImage = logo.gameObject.AddComponent<Image>();
+            logo.Logos.Add(new LogoObject { key = "en", image = Sprite("Logo en") });
+            logo.Logos.Add(new LogoObject { key = "ru", image = Sprite("Logo ru") });
+
+            LanguageController language = Add<LanguageController>("Language");
+            TextSizeController sizes = Add<TextSizeController>("Button Labels");
+            string[] keys = { "title_play_btn", "title_options_btn", "title_profile_btn", "title_exit_btn" };
+            for (int i = 0; i < keys.Length; i++)
+            {
+                TextMeshProUGUI label = Text("Label " + (i + 1), sizes.gameObject);
+                label.fontSize = 30 + 4 * ((i + 1) % 3);
+                sizes.Texts.Add(label);
+                language.LocalizationModules.Add(new LocalizationModule { Key = keys[i], LocalizableMeshText = label, ToLowe = i == 0 });
+            }
         }
 
         #endregion
@@ -260,7 +276,9 @@ namespace Example
                 for (int level = 1; level <= 2; level++)
                 {
                     int number = 2 * (world - 1) + level;
-                    Text("Level " + number, page, number.ToString());
+                    GameObject button = Text("Level " + number, page, number.ToString()).gameObject;
+                    button.AddComponent<Collider2D>();
+                    button.AddComponent<WindowSelect>();
                 }
             }
 
@@ -272,6 +290,36 @@ namespace Example
                 homeObject.MyIndex = i;
                 home.Objects.Add(homeObject);
             }
+
+            ObjectHider menu = Add<ObjectHider>("Menu Tab");
+            menu.gameObject.AddComponent<Collider2D>();
+            menu.MainObject = Object("Menu Panel", menu.gameObject);
+            menu.DisablePosition = menu.MainObject.transform.localPosition = new Vector3(0, -100, 0);
+
+            WallpaperController wallpapers = Add<WallpaperController>("Wallpapers");
+            wallpapers.WallpapersWindow = Object("Wallpapers Window", wallpapers.gameObject, false);
+            wallpapers.BackgroundImage = Add<Image>("Wallpaper", wallpapers.WallpapersWindow);
+            wallpapers.LockBackgroundObject = Text("Lock", wallpapers.WallpapersWindow, "Locked").gameObject;
+            wallpapers.LockBackgroundObject.SetActive(false);
+            wallpapers.SetWallpaperButton = Object("Set Wallpaper", wallpapers.WallpapersWindow);
+            wallpapers.PreviousButton = ButtonState("Previous Wallpaper", wallpapers.WallpapersWindow);
+            wallpapers.NextButton = ButtonState("Next Wallpaper", wallpapers.WallpapersWindow);
+            wallpapers.Backgrounds = Sprites("Wallpaper", 2);
+
+            TutorialController tutorial = Add<TutorialController>("Tutorial");
+            tutorial.Pages.Add(TutorialPage(tutorial, 0, "Pick an open level on the map", "Your wallpapers are in the menu"));
+
+            ComicsController comicsController = Add<ComicsController>("Comics Controller");
+            comicsController.Parent = Object("Comics Parent");
+            Comics comics = Engine.Prefab(Object("Comics")).AddComponent<Comics>();
+            comics.Index = 1;
+            comics.MainWindow = comics.gameObject;
+            for (int i = 1; i <= 3; i++)
+            {
+                comics.Frames.Add(Object("Frame " + i, comics.gameObject, false));
+            }
+            comics.ComicsText = Text("Comics Text", comics.gameObject);
+            comicsController.ComicsSettings.Add(new ComicsSettings { World = 1, Level = 1, MainObject = comics.gameObject });
         }
 
         #endregion

@@ -44,14 +44,20 @@ public abstract class GameTest : IDisposable
 
     protected static void NewProfile(string name) => Do("type PlayerController.PlayerNameInputField " + name, "call PlayerController.CreatePlayer");
 
-    // A new profile on Casual, every level open, then the home map's call that opens the level.
-    protected static GameplayController Level(int number)
+    // A new profile on Casual, on the home map.
+    protected static void Home()
     {
         Host.Start();
         NewProfile("Ann");
-        Do("call TitleController.Play", "call TitleController.EnableDifficultyWindow off");
+        Do("call TitleController.Play", "call TitleController.EnableDifficultyWindow off", "call TitleController.Play");
+    }
+
+    // Every level open, then the home map's call that opens the level.
+    protected static GameplayController Level(int number)
+    {
+        Home();
         PlayerController.Instance.CurrentPlayerData.LevelsData.ForEach(level => level.IsOpen = true);
-        Do("call TitleController.Play", "call HomeController.OpenLevel " + number);
+        Do("call HomeController.OpenLevel " + number);
         return GameplayController.Instance;
     }
 
