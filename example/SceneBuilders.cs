@@ -146,7 +146,6 @@ namespace Example
             AudioController audio = Add<AudioController>("Audio Controller");
             audio.MusicSource = audio.gameObject.AddComponent<AudioSource>();
             audio.MusicSource.clip = AudioClip.Create("Music", 1, 1, 44100, false);
-            audio.MusicSource.loop = true;
             audio.SoundSource = audio.gameObject.AddComponent<AudioSource>();
             foreach (AudioKey key in Enum.GetValues(typeof(AudioKey)))
             {

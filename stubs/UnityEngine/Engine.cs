@@ -236,7 +236,7 @@ namespace UnityEngine
             return transform.gameObject.asset;
         }
 
-        private static void Collect(GameObject gameObject, List<MonoBehaviour> behaviours, bool activeOnly)
+        private static void Collect<T>(GameObject gameObject, List<T> found, bool activeOnly)
         {
             if (activeOnly && !gameObject.active)
             {
@@ -244,14 +244,14 @@ namespace UnityEngine
             }
             foreach (Component component in gameObject.components)
             {
-                if (component is MonoBehaviour behaviour)
+                if (component is T match)
                 {
-                    behaviours.Add(behaviour);
+                    found.Add(match);
                 }
             }
             foreach (Transform child in gameObject.transform.children)
             {
-                Collect(child.gameObject, behaviours, activeOnly);
+                Collect(child.gameObject, found, activeOnly);
             }
         }
 
@@ -731,24 +731,12 @@ namespace UnityEngine
         // Components of the type in the scene and the kept objects, in hierarchy order.
         internal static Object[] FindObjectsOfType(Type type, bool includeInactive)
         {
-            List<Object> found = new List<Object>();
+            List<Component> found = new List<Component>();
             foreach (GameObject root in roots)
             {
-                Find(root, type, includeInactive, found);
+                Collect(root, found, !includeInactive);
             }
-            return found.ToArray();
-        }
-
-        private static void Find(GameObject gameObject, Type type, bool includeInactive, List<Object> found)
-        {
-            if (includeInactive || gameObject.activeInHierarchy)
-            {
-                found.AddRange(gameObject.components.FindAll(type.IsInstanceOfType));
-                foreach (Transform child in gameObject.transform.children)
-                {
-                    Find(child.gameObject, type, includeInactive, found);
-                }
-            }
+            return found.FindAll(type.IsInstanceOfType).ToArray();
         }
 
         internal static void RequestScene(string name, AsyncOperation operation)

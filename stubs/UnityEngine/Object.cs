@@ -109,7 +109,6 @@ namespace UnityEngine
         public Quaternion rotation { get => m_Rotation; set => m_Rotation = value; }
         public Transform parent { get => parentTransform; set => SetParent(value); }
         public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
-        public int childCount => children.Count;
 
         // World position composes the parents' local positions and scales (rotation is kept, not composed).
         // A position that was set reads back exactly while nothing under it moved, as move loops compare them.
@@ -158,8 +157,6 @@ namespace UnityEngine
                 position = worldPosition;
             }
         }
-
-        public Transform GetChild(int index) => children[index];
 
         // A copy, so that children may be destroyed or moved while iterating.
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();

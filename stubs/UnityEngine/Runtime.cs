@@ -21,7 +21,7 @@ namespace UnityEngine
         public static int frameCount => Engine.frame;
     }
 
-    public enum KeyCode { None, Space, Return, Escape, F1, Keypad0, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9 }
+    public enum KeyCode { None, Space, F1, Keypad0, Keypad1, Keypad2, Keypad3, Keypad9 }
 
     public static class Input
     {
@@ -34,12 +34,8 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => Engine.keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key) && !Engine.lastKeys.Contains(key);
 
-        // The mouse's move in this frame, in tenths of a pixel, as the engine's default mouse axes.
-        public static float GetAxis(string axisName)
-        {
-            Vector3 delta = Engine.mouse - Engine.lastMouse;
-            return axisName == "Mouse X" ? delta.x * 0.1f : axisName == "Mouse Y" ? delta.y * 0.1f : 0;
-        }
+        // The mouse's move in this frame, in tenths of a pixel, as the engine's default mouse axis.
+        public static float GetAxis(string axisName) => axisName == "Mouse Y" ? (Engine.mouse.y - Engine.lastMouse.y) * 0.1f : 0;
     }
 
     public static class Screen
@@ -173,11 +169,9 @@ namespace UnityEngine
     {
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private float m_Volume = 1;
-        [SerializeField] private bool m_Loop;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp(value, 0, 1); }
-        public bool loop { get => m_Loop; set => m_Loop = value; }
         public bool isPlaying { get; private set; }
 
         public void Play() => isPlaying = clip != null;
