@@ -15,6 +15,16 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
 
+        // A UI value that changes tells the listeners; the same value tells no one.
+        internal void Change(ref T0 field, T0 value)
+        {
+            if (!EqualityComparer<T0>.Default.Equals(field, value))
+            {
+                field = value;
+                Invoke(value);
+            }
+        }
+
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> listener in listeners.ToArray())
@@ -68,18 +78,7 @@ namespace UnityEngine.UI
 
         public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
 
-        public bool isOn
-        {
-            get => m_IsOn;
-            set
-            {
-                if (m_IsOn != value)
-                {
-                    m_IsOn = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
-        }
+        public bool isOn { get => m_IsOn; set => onValueChanged.Change(ref m_IsOn, value); }
     }
 
     public class Slider : Selectable
@@ -88,18 +87,7 @@ namespace UnityEngine.UI
 
         public UnityEvent<float> onValueChanged = new UnityEvent<float>();
 
-        public float value
-        {
-            get => m_Value;
-            set
-            {
-                if (m_Value != value)
-                {
-                    m_Value = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
-        }
+        public float value { get => m_Value; set => onValueChanged.Change(ref m_Value, value); }
     }
 
     public class InputField : Selectable
@@ -110,18 +98,7 @@ namespace UnityEngine.UI
 
         public int caretPosition { get; set; }
 
-        public string text
-        {
-            get => m_Text;
-            set
-            {
-                if (m_Text != value)
-                {
-                    m_Text = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
-        }
+        public string text { get => m_Text; set => onValueChanged.Change(ref m_Text, value); }
 
         public void ActivateInputField() { }
     }
