@@ -37,6 +37,7 @@ namespace Example
                 ColorButton colour = Add<ColorButton>("Colour " + i, gameplay.GuiPanelObject);
                 colour.CurrentButton = colour.gameObject.AddComponent<Button>();
                 colour.CurrentButton.enabled = false;
+                colour.CurrentButton.onClick.AddListener(colour.EnableColor);
                 colour.ColorImage = colour.gameObject.AddComponent<Image>();
                 Set(colour, "activeImage", Object("Active", colour.gameObject, false));
                 colour.DoneImage = Object("Done", colour.gameObject, false);

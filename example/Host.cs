@@ -55,6 +55,9 @@ namespace Example
                     case "call":
                         Call(words[1], words.Length > 2 ? words[2] : null);
                         break;
+                    case "click":
+                        Click(line.Trim().Split(' ', 2)[1]);
+                        break;
                     case "type":
                         Property<InputField>(words[1]).text = line.Trim().Split(' ', 3).ElementAtOrDefault(2) ?? "";
                         break;
@@ -109,10 +112,16 @@ namespace Example
         // "Type" or "Type#n": the n-th component of that type on an active object, else the n-th of all in the scene.
         private static Component Find(string target)
         {
+            string type = target.Split('#')[0];
+            return Pick(UnityEngine.Object.FindObjectsOfType(typeof(Game).Assembly.GetType(type) ?? typeof(Engine).Assembly.GetTypes().FirstOrDefault(t => t.Name == type) ?? throw new ArgumentException("no type '" + type + "'"), true).Cast<Component>(), target);
+        }
+
+        // The n-th ("#n") of the components on active objects, else of all of them.
+        private static Component Pick(IEnumerable<Component> found, string target)
+        {
             string[] parts = target.Split('#');
-            Type type = typeof(Game).Assembly.GetType(parts[0]) ?? typeof(Engine).Assembly.GetTypes().FirstOrDefault(t => t.Name == parts[0]) ?? throw new ArgumentException("no type '" + parts[0] + "'");
             int number = parts.Length > 1 ? int.Parse(parts[1]) : 1;
-            Component[] all = UnityEngine.Object.FindObjectsOfType(type, true).Cast<Component>().ToArray();
+            Component[] all = found.ToArray();
             Component[] active = all.Where(component => component.gameObject.activeInHierarchy).ToArray();
             Component[] candidates = active.Length > 0 ? active : all;
             if (number < 1 || number > candidates.Length)
@@ -149,18 +158,36 @@ namespace Example
                 object[] arguments = count == 0 ? new object[0] : new[] { Parse(argument, method.GetParameters()[0].ParameterType, false) };
                 if (count == 0 || arguments[0] != null)
                 {
-                    try
-                    {
-                        method.Invoke(method.IsStatic ? null : component, BindingFlags.DoNotWrapExceptions, null, arguments, null);
-                    }
-                    catch (Exception exception)
-                    {
-                        Debug.LogException(exception);
-                    }
+                    Logged(() => method.Invoke(method.IsStatic ? null : component, BindingFlags.DoNotWrapExceptions, null, arguments, null));
                     return;
                 }
             }
             throw new ArgumentException("no method '" + target + "' that takes " + (argument ?? "nothing"));
+        }
+
+        // "Name" or "Name#n": presses the Button on that object; one that is inactive, disabled or not interactable takes no click.
+        private static void Click(string target)
+        {
+            string name = target.Split('#')[0];
+            Button button = (Button)Pick(UnityEngine.Object.FindObjectsOfType(typeof(Button), true).Cast<Button>().Where(found => found.gameObject.name == name), target);
+            if (!button.gameObject.activeInHierarchy || !button.enabled || !button.interactable)
+            {
+                throw new ArgumentException(name + " is disabled");
+            }
+            Logged(button.onClick.Invoke);
+        }
+
+        // A callback that throws is logged, as the engine logs it, and the commands go on.
+        private static void Logged(Action callback)
+        {
+            try
+            {
+                callback();
+            }
+            catch (Exception exception)
+            {
+                Debug.LogException(exception);
+            }
         }
 
         private static object Parse(string text, Type type, bool required = true)

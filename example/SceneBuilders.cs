@@ -74,11 +74,12 @@ namespace Example
             return toggle;
         }
 
-        private static ButtonState ButtonState(string name, GameObject parent)
+        private static ButtonState ButtonState(string name, GameObject parent, UnityAction onClick)
         {
             ButtonState button = Add<ButtonState>(name, parent);
             button.ButtonImage = button.gameObject.AddComponent<Image>();
             button.CurrentButton = button.gameObject.AddComponent<Button>();
+            button.CurrentButton.onClick.AddListener(onClick);
             button.Normal = Sprite(name + " Normal");
             button.Hover = Sprite(name + " Hover");
             button.Pressed = Sprite(name + " Pressed");
@@ -86,10 +87,11 @@ namespace Example
             return button;
         }
 
-        private static MultipleButtonState MultipleButtonState(string name, GameObject parent)
+        private static MultipleButtonState MultipleButtonState(string name, GameObject parent, UnityAction onClick)
         {
             MultipleButtonState button = Add<MultipleButtonState>(name, parent);
             button.Button = button.gameObject.AddComponent<Button>();
+            button.Button.onClick.AddListener(onClick);
             button.DataButttonsState.Add(new DataButtonState
             {
                 Image = button.gameObject.AddComponent<Image>(),
@@ -172,13 +174,13 @@ namespace Example
                 players.PlayersNamesTexts.Add(Text("Name", button));
                 players.PlayersBorders.Add(Add<Image>("Border", button));
             }
-            players.PlayerCreateButton = MultipleButtonState("New Profile", players.PlayersWindow);
+            players.PlayerCreateButton = MultipleButtonState("New Profile", players.PlayersWindow, () => players.EnableCreatePlayerWindow(true));
 
             players.CreatePlayerWindow = Object("Create Player Window", players.gameObject, false);
             players.PlayerNameInputField = Add<InputField>("Name Input", players.CreatePlayerWindow);
             players.PlayerNameInputField.onValueChanged.AddListener(players.PlayerNameInputFieldChange);
-            players.PlayerCreateWindowButton = MultipleButtonState("Create", players.CreatePlayerWindow);
-            players.PlayerCancelCreateWindowButton = MultipleButtonState("Cancel", players.CreatePlayerWindow);
+            players.PlayerCreateWindowButton = MultipleButtonState("Create", players.CreatePlayerWindow, players.CreatePlayer);
+            players.PlayerCancelCreateWindowButton = MultipleButtonState("Cancel", players.CreatePlayerWindow, () => players.EnableCreatePlayerWindow(false));
             players.ExistPlayerTextObject = Text("Exists", players.CreatePlayerWindow, "This name is taken").gameObject;
 
             players.DeletePlayerWindow = Object("Delete Player Window", players.gameObject, false);
@@ -259,9 +261,11 @@ namespace Example
             background.BackgroundImage = background.gameObject.AddComponent<Image>();
             background.Backgrounds = Sprites("World Background", 2);
 
-            ButtonState previous = ButtonState("Previous Page", null);
-            ButtonState next = ButtonState("Next Page", null);
-            PagesSwitcher pages = Add<PagesSwitcher>("Pages");
+            // the page buttons come first, so that the pages set their state
+            PagesSwitcher pages = null;
+            ButtonState previous = ButtonState("Previous Page", null, () => pages.PreviousPage());
+            ButtonState next = ButtonState("Next Page", null, () => pages.NextPage());
+            pages = Add<PagesSwitcher>("Pages");
             pages.PreviosPageButton = previous;
             pages.NextPageButton = next;
             pages.Page = Object("Level Pages", pages.gameObject);
@@ -301,8 +305,8 @@ namespace Example
             wallpapers.LockBackgroundObject = Text("Lock", wallpapers.WallpapersWindow, "Locked").gameObject;
             wallpapers.LockBackgroundObject.SetActive(false);
             wallpapers.SetWallpaperButton = Object("Set Wallpaper", wallpapers.WallpapersWindow);
-            wallpapers.PreviousButton = ButtonState("Previous Wallpaper", wallpapers.WallpapersWindow);
-            wallpapers.NextButton = ButtonState("Next Wallpaper", wallpapers.WallpapersWindow);
+            wallpapers.PreviousButton = ButtonState("Previous Wallpaper", wallpapers.WallpapersWindow, wallpapers.PreviosBack);
+            wallpapers.NextButton = ButtonState("Next Wallpaper", wallpapers.WallpapersWindow, wallpapers.NextBack);
             wallpapers.Backgrounds = Sprites("Wallpaper", 2);
 
             TutorialController tutorial = Add<TutorialController>("Tutorial");

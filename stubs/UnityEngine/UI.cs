@@ -6,8 +6,24 @@ using UnityEngine.Events;
 
 namespace UnityEngine.Events
 {
+    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    public class UnityEvent
+    {
+        private readonly List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => listeners.Add(call);
+
+        public void Invoke()
+        {
+            foreach (UnityAction listener in listeners.ToArray())
+            {
+                listener();
+            }
+        }
+    }
 
     public class UnityEvent<T0>
     {
@@ -70,7 +86,10 @@ namespace UnityEngine.UI
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
     }
 
-    public class Button : Selectable { }
+    public class Button : Selectable
+    {
+        public UnityEvent onClick = new UnityEvent();
+    }
 
     public class Toggle : Selectable
     {
