@@ -42,7 +42,7 @@ public abstract class GameTest : IDisposable
         }
     }
 
-    protected static void NewProfile(string name) => Do("type PlayerController.PlayerNameInputField " + name, "call PlayerController.CreatePlayer");
+    protected static void NewProfile(string name) => Do("type PlayerController.PlayerNameInputField " + name, "click Create");
 
     // A new profile on Casual, on the home map.
     protected static void Home()

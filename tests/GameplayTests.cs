@@ -25,7 +25,11 @@ public class GameplayTests : GameTest
         Assert.Equal(new[] { "1", "2" }, Clues(level.ColorsNumbersUp[0], 1));
         Assert.Equal(new[] { "3" }, Clues(level.ColorsNumbersUp[1], 4));
 
-        Do("call TutorialController.Skip", "drag 1 5 1 6");
+        Do("call TutorialController.Skip", "click Colour 3");
+        Assert.Equal(Green, level.CurrentColor);
+        Do("click Colour 2");
+        Assert.Equal(Brown, level.CurrentColor);
+        Do("click Colour 1", "drag 1 5 1 6");
         Assert.True(level.Cells[0][4].IsDone && level.Cells[0][5].IsDone);
         Assert.False(level.Cells[1][4].IsDone);
 

@@ -41,7 +41,7 @@ public class HomeTests : GameTest
         Assert.True(wallpapers.PreviousButton.OnDisabled);
         Assert.False(wallpapers.NextButton.OnDisabled);
 
-        Do("call WallpaperController.NextBack");
+        Do("click Next Wallpaper", "click Next Wallpaper");
         Assert.Equal(wallpapers.Backgrounds[1], wallpapers.BackgroundImage.sprite);
         Assert.True(wallpapers.LockBackgroundObject.activeSelf);
         Assert.False(wallpapers.SetWallpaperButton.activeSelf);
@@ -49,7 +49,7 @@ public class HomeTests : GameTest
         Assert.True(wallpapers.NextButton.OnDisabled);
 
         PlayerController.Instance.CurrentPlayerData.LevelsData.ForEach(level => level.IsOpen = true);
-        Do("call WallpaperController.EnableWallpaperWindow off", "call WallpaperController.EnableWallpaperWindow on", "call WallpaperController.NextBack");
+        Do("call WallpaperController.EnableWallpaperWindow off", "call WallpaperController.EnableWallpaperWindow on", "click Next Wallpaper");
         Assert.False(wallpapers.LockBackgroundObject.activeSelf);
         Assert.True(wallpapers.SetWallpaperButton.activeSelf);
     }

@@ -49,7 +49,10 @@ public class ProfileTests : GameTest
             players.PlayerNameInputField.text = name;
             Assert.False(create.Button.interactable, "'" + name + "' is refused");
             Assert.Equal(name == "Ann", players.ExistPlayerTextObject.activeSelf);
+            Do("click Create");
+            Assert.Single(players.Players);
         }
+        Assert.Contains("error: Create is disabled", output.ToString());
         Assert.True(players.PlayerCancelCreateWindowButton.Button.interactable);
     }
 
