@@ -1,5 +1,6 @@
-// Starts the game from the Loader scene, then runs one typed command a line until the input ends.
+// Starts the game from the Loader scene, then runs one typed command a line until the input ends or the game quits.
 using System;
+using UnityEngine;
 
 namespace Example
 {
@@ -9,7 +10,7 @@ namespace Example
         {
             Host.Start();
             string line;
-            while ((line = Console.ReadLine()) != null)
+            while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
             {
                 Host.Execute(line);
             }
