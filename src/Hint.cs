@@ -150,7 +150,8 @@ public class Hint : MonoBehaviour
                 }
             }
             // Создаем подсказку и отключаем ее
-            CreateHintObject(cells[Random.Range(0, cells.Count)]);
+            if (cells.Count > 0)
+                CreateHintObject(cells[Random.Range(0, cells.Count)]);
             Disable();
         }
         // Иначе окошка

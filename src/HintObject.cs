@@ -41,7 +41,7 @@ public class HintObject : MovingObject
         CurrentPosition = this.transform.position;
         CurrentCell = cell;
         // Начинаем движение
-        StartCoroutine(Move());
+        GameplayController.Instance.StartCoroutine(Move());
     }
     /// <summary>
     /// Корутин движения подсказки, после завершения закрашивает нужную ячейку а после уничтожает подсказку

@@ -77,6 +77,15 @@ public class HomeTests : GameTest
         Assert.True(pages.NextPageButton.OnDisabled);
         Do("call PagesSwitcher.PreviousPage");
         Assert.Equal(Vector3.zero, pages.Page.transform.localPosition);
+        Do("call PagesSwitcher.SetPage 1");
+        Assert.Equal(1, pages.CurrentPage);
+        Assert.True(pages.NextPageButton.OnDisabled);
+        // the pager switched off and on while a page moves finishes the move
+        pages.PreviousPage();
+        pages.gameObject.SetActive(false);
+        pages.gameObject.SetActive(true);
+        Do("wait 0");
+        Assert.Equal(Vector3.zero, pages.Page.transform.localPosition);
 
         BackgroundController background = The<BackgroundController>();
         Assert.Equal(background.Backgrounds[0], background.BackgroundImage.sprite);

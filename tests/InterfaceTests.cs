@@ -117,19 +117,19 @@ public class InterfaceTests : GameTest
 
         Transform level = The<WindowSelect>().transform;
         Engine.Hover(level.gameObject);
-        Engine.Frame();
+        Do("wait 0");
         Assert.Equal(new Vector3(1.1f, 1.1f, 1.1f), level.localScale);
         Engine.Hover(null);
-        Engine.Frame();
+        Do("wait 0");
         Assert.Equal(Vector3.one, level.localScale);
     }
 
     [Fact]
     public void TheTitleBackgroundFollowsTheMouseUnlessAWindowIsOpen()
     {
+        Engine.MousePosition = new Vector3(1920, 1080, 0);
         Host.Start();
         TitleObjectMover mover = The<TitleObjectMover>();
-        Engine.MousePosition = new Vector3(960, 540, 0);
         Do("wait 3");
         Assert.Equal(new Vector3(2, 2, 0), mover.BackObject.transform.localPosition);
         Assert.Equal(new Vector3(1, 2, 0), mover.MidObject.transform.localPosition);

@@ -37,6 +37,10 @@ public class LevelToolsTests : GameTest
         Assert.False(first.enabled);
         Assert.False(first.Front.gameObject.activeSelf);
         Assert.Equal(AudioController.Instance.Sounds[(int)AudioKey.HintReady], AudioController.Instance.SoundSource.clip);
+
+        Cell brown = level.Cells[9][5];
+        brown.Decide();
+        Assert.True(brown.ColorObject.activeSelf && !brown.BlockObject.activeSelf);
     }
 
     [Fact]

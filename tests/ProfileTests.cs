@@ -68,5 +68,7 @@ public class ProfileTests : GameTest
         Assert.Empty(players.Players);
         Assert.True(players.CreatePlayerWindow.activeSelf);
         Assert.False(players.PlayerCancelCreateWindowButton.Button.interactable);
+        Host.Start();
+        Assert.Empty(PlayerController.Instance.Players);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -64,9 +65,9 @@ public class Logo : MonoBehaviour
                 CurrentImage.sprite = Logos[i].image;
             }
         }
-        LoadLogo();
+        StartCoroutine(LoadLogo());
     }
-    private void LoadLogo()
+    private IEnumerator LoadLogo()
     {
         if (CurrentLogo != null)
         {
@@ -77,7 +78,8 @@ public class Logo : MonoBehaviour
             string path = Application.dataPath + "/Resources/Localization/" + Game.Language + "/gameLogo.png";
             if (File.Exists(path))
             {
-                WWW www = new WWW("file:///" + path);
+                using WWW www = new WWW("file:///" + path);
+                yield return www;
                 CurrentLogo = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10);
                 CurrentImage.sprite = CurrentLogo;
             }

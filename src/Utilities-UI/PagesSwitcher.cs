@@ -129,6 +129,8 @@ public class PagesSwitcher : MonoBehaviour
     // Методы
     private void OnEnable()
     {
+        if (MovingPage)
+            StartCoroutine(MovePages(StartPagePosition + (StepPagePosition * CurrentPage)));
         if (MaxPages > 0)
         {
             if (CurrentPage == 0)
@@ -179,6 +181,8 @@ public class PagesSwitcher : MonoBehaviour
     /// </summary>
     public void LastPage()
     {
+        StopAllCoroutines();
+        MovingPage = false;
         CurrentPage = MaxPages - 1;
         PreviosPageButton.Enabled();
         NextPageButton.Disabled();
@@ -189,6 +193,8 @@ public class PagesSwitcher : MonoBehaviour
     /// </summary>
     public void ResetPage()
     {
+        StopAllCoroutines();
+        MovingPage = false;
         CurrentPage = 0;
         PreviosPageButton.Disabled();
         NextPageButton.Enabled();
@@ -222,6 +228,7 @@ public class PagesSwitcher : MonoBehaviour
     /// </summary>
     public void SetPage(int page)
     {
+        CurrentPage = page;
         StartCoroutine(MovePages(StartPagePosition + (StepPagePosition * page)));
         if (MaxPages > 0)
         {

@@ -8,16 +8,16 @@ public class WindowSelect : MonoBehaviour
         while (this.gameObject.transform.localScale != new Vector3(1.1f, 1.1f, 1.1f))
         {
             this.gameObject.transform.localScale = Vector3.MoveTowards(this.gameObject.transform.localScale, new Vector3(1.1f, 1.1f, 1.1f), 0.01f);
+            yield return null;
         }
-        yield return null;
     }
     public IEnumerator Normalize()
     {
         while (this.gameObject.transform.localScale != new Vector3(1f, 1f, 1f))
         {
             this.gameObject.transform.localScale = Vector3.MoveTowards(this.gameObject.transform.localScale, new Vector3(1f, 1f, 1f), 0.1f);
+            yield return null;
         }
-        yield return null;
     }
     public IEnumerator Pulsate()
     {
@@ -52,10 +52,12 @@ public class WindowSelect : MonoBehaviour
     public void OnMouseEnter()
     {
         // Анимация
+        StopAllCoroutines();
         StartCoroutine(Scale());
     }
     public void OnMouseExit()
     {
+        StopAllCoroutines();
         StartCoroutine(Normalize());
 
     }

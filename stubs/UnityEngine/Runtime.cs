@@ -151,13 +151,15 @@ namespace UnityEngine
     }
 
     // Loads a local file at once: file:/// followed by the path.
-    public class WWW
+    public class WWW : IDisposable
     {
         private readonly string path;
 
         public WWW(string url) { path = url.StartsWith("file:///") ? url.Substring("file:///".Length) : url; }
 
         public Texture2D texture => Texture2D.Decode(path);
+
+        public void Dispose() { }
     }
 
     public class AudioClip : Object

@@ -1430,7 +1430,7 @@ public class GameplayController : MonoBehaviour
 
     private IEnumerator ShowFinishWindow(int world, int level)
     {
-        while (GridMainObject.transform.localPosition != FinishPosition && GridMainObject.transform.localScale != FinishSize)
+        while (GridMainObject.transform.localPosition != FinishPosition || GridMainObject.transform.localScale != FinishSize)
         {
             yield return null;
         }

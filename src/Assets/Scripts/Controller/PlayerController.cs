@@ -454,6 +454,7 @@ public class PlayerController : MonoBehaviour
         }
         else
         {
+            SaveData();
             EnableCreatePlayerWindow(true);
         }
         ResetPlayersButtons();

@@ -148,13 +148,13 @@ public class TitleObjectMover : MonoBehaviour
     #region UPDATE METHODS
     private float ClampX(float position, float min, float max)
     {
-        position = position / Screen.width * 4;
+        position = (position / Screen.width - 0.5f) * 4;
         return Mathf.Clamp(position, min, max);
     }
 
     private float ClampY(float position, float min, float max)
     {
-        position = position / Screen.height * 4;
+        position = (position / Screen.height - 0.5f) * 4;
         return Mathf.Clamp(position, min, max);
     }
 

@@ -67,6 +67,7 @@ public class TutorialController : MonoBehaviour
                 CurrentPage = Pages[i];
                 PlayerController.Instance.CurrentPlayerData.IsTutorialActive = false;
                 PlayerController.Instance.SaveData();
+                break;
             }
         }
     }

@@ -507,7 +507,8 @@ public class Cell : MonoBehaviour
         }
         else
         {
-            blockObject.SetActive(true);
+            blockObject.SetActive(false);
+            colorImage.gameObject.SetActive(true);
             colorImage.color = MyColor;
             isReady = true;
         }

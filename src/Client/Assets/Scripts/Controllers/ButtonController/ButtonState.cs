@@ -82,7 +82,7 @@ public class ButtonState : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     private void OnEnable()
     {
-        this.ButtonImage.sprite = this.Normal;
+        this.ButtonImage.sprite = this.OnDisabled ? this.Disable : this.Normal;
 
         this.OnHover = false;
     }

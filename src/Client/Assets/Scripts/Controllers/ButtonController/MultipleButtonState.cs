@@ -60,7 +60,14 @@ public class MultipleButtonState : MonoBehaviour, IPointerDownHandler, IPointerU
     {
         for (int i = 0; i < this.DataButttonsState.Count; i++)
         {
-            this.DataButttonsState[i].SetNormalState();
+            if (this.OnDisabled)
+            {
+                this.DataButttonsState[i].SetDisableState();
+            }
+            else
+            {
+                this.DataButttonsState[i].SetNormalState();
+            }
         }
 
         this.OnHover = false;

@@ -75,11 +75,11 @@ public class SplashScreenController : MonoBehaviour
 
                 if (path != "")
                 {
-                    WWW www = new WWW("file:///" + path);
+                    using WWW www = new WWW("file:///" + path);
                     yield return www;
 
-                    this.SplashScreenImages[i].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10);
-                    this.SplashScreenTransfroms[i].sizeDelta = new Vector2(www.texture.width, www.texture.height);
+                    this.SplashScreenImages[count].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10);
+                    this.SplashScreenTransfroms[count].sizeDelta = new Vector2(www.texture.width, www.texture.height);
 
                     count++;
                 }
@@ -88,8 +88,8 @@ public class SplashScreenController : MonoBehaviour
             if(count > 0)
             {
                 this.SplashScreenCount = count;
-                this.StartCoroutine(SetSplash(this.CurrentSplashScreen));
             }
+            this.StartCoroutine(SetSplash(this.CurrentSplashScreen));
         }
 
         else if (Directory.Exists(Application.dataPath + "/Resources/logo/"))
@@ -105,11 +105,11 @@ public class SplashScreenController : MonoBehaviour
 			
 			    if(path != "")
 			    {
-			    	WWW www = new WWW("file:///" + path);
+			    	using WWW www = new WWW("file:///" + path);
 			        yield return www;
 			        
-        			this.SplashScreenImages[i].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10);
-			        this.SplashScreenTransfroms[i].sizeDelta = new Vector2(www.texture.width, www.texture.height);
+        			this.SplashScreenImages[count].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10);
+			        this.SplashScreenTransfroms[count].sizeDelta = new Vector2(www.texture.width, www.texture.height);
 			        
 			        count++;
 			    }
@@ -118,8 +118,8 @@ public class SplashScreenController : MonoBehaviour
 		    if(count > 0)
 		    {
 		    	this.SplashScreenCount = count;
-			    this.StartCoroutine(SetSplash(this.CurrentSplashScreen));
 		    }
+		    this.StartCoroutine(SetSplash(this.CurrentSplashScreen));
 	    }
 
         else

@@ -45,7 +45,7 @@ public class WallpaperController : MonoBehaviour
     {
         string wallpaper = Application.dataPath + "/Resources/Backgrounds/Background " + (index + 1).ToString() + ".jpg";
 
-        Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Control Panel\\Desktop", true);
+        using Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Control Panel\\Desktop", true);
         if (style == Style.Stretched)
         {
             key.SetValue(@"WallpaperStyle", 2.ToString());
