@@ -232,6 +232,10 @@ namespace Example
                 throw new ArgumentException("a drag goes along a row or a column");
             }
             List<List<Cell>> cells = GameplayController.Instance.Cells;
+            if (lastRow < 0 || lastRow >= cells.Count || lastColumn < 0 || lastColumn >= cells[lastRow].Count)
+            {
+                throw new ArgumentException("row " + (lastRow + 1) + " col " + (lastColumn + 1) + " is off the grid");
+            }
             int button = right ? 1 : 0;
             Engine.Hover(cells[row][column].gameObject);
             Engine.Frame();

@@ -29,7 +29,10 @@ public class GameplayTests : GameTest
         Assert.Equal(Green, level.CurrentColor);
         Do("click Colour 2");
         Assert.Equal(Brown, level.CurrentColor);
-        Do("click Colour 1", "drag 1 5 1 6");
+        Do("click Colour 1", "drag 1 5 1 11");
+        Assert.Contains("error: row 1 col 11 is off the grid", output.ToString());
+        Assert.False(level.Cells[0][4].IsDone);
+        Do("drag 1 5 1 6");
         Assert.True(level.Cells[0][4].IsDone && level.Cells[0][5].IsDone);
         Assert.False(level.Cells[1][4].IsDone);
 
