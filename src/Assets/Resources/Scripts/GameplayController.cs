@@ -280,7 +280,7 @@ public class GameplayController : MonoBehaviour
         GridMainObject.transform.localPosition = position;
 
         BlackPanel.gameObject.SetActive(true);
-        BlackPanel.sizeDelta = new Vector2(ColomnsCount * 5 * 10 + (ColomnsCount / 5 + 1) * 2f, LinesCount * 5 * 10 + (LinesCount / 5 + 1) * 2f);
+        BlackPanel.sizeDelta = new Vector2(ColomnsCount * 5 * 10 + (ColomnsCount / 5 + 1) * Constants.CellsOffset, LinesCount * 5 * 10 + (LinesCount / 5 + 1) * Constants.CellsOffset);
         BlackPanel.anchoredPosition = new Vector3(BlackPanel.sizeDelta.x / 2, -1f * (BlackPanel.sizeDelta.y / 2));
 
         startPosition = new Vector2(-1f * (GridMainObject.GetComponent<RectTransform>().sizeDelta.x / 2 - CellSize.x / 2), GridMainObject.GetComponent<RectTransform>().sizeDelta.y / 2 - CellSize.y / 2);
@@ -301,7 +301,7 @@ public class GameplayController : MonoBehaviour
 
             if (additionalCount % 5 == 0)
             {
-                startPositions = new Vector2(startPositions.x, startPositions.y - 2f / GridMainObject.transform.localScale.y);
+                startPositions = new Vector2(startPositions.x, startPositions.y - Constants.CellsOffset / GridMainObject.transform.localScale.y);
             }
 
             int countColomns = 0;
@@ -310,7 +310,7 @@ public class GameplayController : MonoBehaviour
             {
                 if (additionalCountColomns % 5 == 0)
                 {
-                    startPositions = new Vector2(startPositions.x + 2f / GridMainObject.transform.localScale.x, startPositions.y);
+                    startPositions = new Vector2(startPositions.x + Constants.CellsOffset / GridMainObject.transform.localScale.x, startPositions.y);
                 }
 
                 cellsLine.Add(CreateCell(new Vector2(startPositions.x + cellSize.x * countColomns - 1f, startPositions.y - cellSize.y * countLines - 1f), countLines, countColomns, colors[countLines][countColomns]));
@@ -518,7 +518,7 @@ public class GameplayController : MonoBehaviour
 
                 if (j % 5 == 0)
                 {
-                    additionalPanelOffset += 2;
+                    additionalPanelOffset += Constants.CellsOffset;
                 }
 
                 List <Number> tempLineNumber = new List<Number>();
