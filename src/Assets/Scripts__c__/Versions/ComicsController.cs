@@ -42,7 +42,7 @@ public class ComicsController : MonoBehaviour
 
     private void Create(GameObject prefab)
     {
-        GameObject comics = (GameObject)Instantiate(prefab);
+        GameObject comics = Instantiate(prefab);
         comics.transform.SetParent(Parent.transform);
         comics.transform.localScale = Vector3.one;
         comics.transform.localPosition = Vector3.zero;
