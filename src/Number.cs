@@ -142,15 +142,15 @@ public class Number : MonoBehaviour
     }
     public bool Done()
     {
-        var temp = 0;
+        var doneCount = 0;
         for (int i = 0; i < Cells.Count; i++)
         {
             if (Cells[i].IsDone)
             {
-                temp++;
+                doneCount++;
             }
         }
-        if (temp == Cells.Count)
+        if (doneCount == Cells.Count)
         {
             return true;
         }

@@ -59,9 +59,9 @@ public class CameraNormolizer : MonoBehaviour
         // Получаем текущий аспект экрана и желаемый аспект
         float width = Screen.width;
         float height = Screen.height;
-        var temp = widthAspectRatio / heightAspectRatio;
+        var targetAspect = widthAspectRatio / heightAspectRatio;
 
         // Делим на ведомый, чтобы объект та же имел ширину и высоту
-        CurrentCamera.orthographicSize = (temp * OrthographicSize) / ((width) / (height));
+        CurrentCamera.orthographicSize = (targetAspect * OrthographicSize) / ((width) / (height));
     }
 }

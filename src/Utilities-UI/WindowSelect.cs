@@ -21,10 +21,10 @@ public class WindowSelect : MonoBehaviour
     }
     public IEnumerator Pulsate()
     {
-        var temp = true;
+        var growing = true;
         while (true)
         {
-            if (temp)
+            if (growing)
             {
                 if (this.gameObject.transform.localScale != new Vector3(1.1f, 1.1f, 1.1f))
                 {
@@ -32,7 +32,7 @@ public class WindowSelect : MonoBehaviour
                 }
                 else
                 {
-                    temp = false;
+                    growing = false;
                 }
             }
             else
@@ -43,7 +43,7 @@ public class WindowSelect : MonoBehaviour
                 }
                 else
                 {
-                    temp = true;
+                    growing = true;
                 }
             }
             yield return null;

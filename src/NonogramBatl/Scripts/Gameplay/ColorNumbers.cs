@@ -45,17 +45,17 @@ public class ColorNumbers : MonoBehaviour
             }
             else if (Options.Instance.DifficultyMode == Difficulty.Advenced)
             {
-                int maxCells = 0;
+                int doneCount = 0;
 
                 for (int j = 0; j < Numbers[i].Count; j++)
                 {
                     if (Numbers[i][j].Done() == true)
                     {
-                        maxCells += 1;
+                        doneCount += 1;
                     }
                 }
 
-                if (maxCells == Numbers[i].Count)
+                if (doneCount == Numbers[i].Count)
                 {
                     for (int j = 0; j < Numbers[i].Count; j++)
                     {
@@ -67,17 +67,17 @@ public class ColorNumbers : MonoBehaviour
 
             if (myColor == GameplayController.Instance.CurrentColor)
             {
-                int enableCount = 0;
+                int disabledCount = 0;
 
                 for (int j = 0; j < Numbers[i].Count; j++)
                 {
                     if (Numbers[i][j].IsEnable == false)
                     {
-                        enableCount += 1;
+                        disabledCount += 1;
                     }
                 }
 
-                if (enableCount == Numbers[i].Count && Numbers[i].Count > 0)
+                if (disabledCount == Numbers[i].Count && Numbers[i].Count > 0)
                 {
                     for (int j = 0; j < GameplayController.Instance.ColomnsCount; j++)
                     {
@@ -117,17 +117,17 @@ public class ColorNumbers : MonoBehaviour
             }
             else if (Options.Instance.DifficultyMode == Difficulty.Advenced)
             {
-                int maxCells = 0;
+                int doneCount = 0;
 
                 for (int j = 0; j < Numbers[i].Count; j++)
                 {
                     if (Numbers[i][j].Done() == true)
                     {
-                        maxCells += 1;
+                        doneCount += 1;
                     }
                 }
 
-                if (maxCells == Numbers[i].Count)
+                if (doneCount == Numbers[i].Count)
                 {
                     for (int j = 0; j < Numbers[i].Count; j++)
                     {
@@ -139,17 +139,17 @@ public class ColorNumbers : MonoBehaviour
 
             if (myColor == GameplayController.Instance.CurrentColor)
             {
-                int enableCount = 0;
+                int disabledCount = 0;
 
                 for (int j = 0; j < Numbers[i].Count; j++)
                 {
                     if (Numbers[i][j].IsEnable == false)
                     {
-                        enableCount += 1;
+                        disabledCount += 1;
                     }
                 }
 
-                if (enableCount == Numbers[i].Count && Numbers[i].Count > 0)
+                if (disabledCount == Numbers[i].Count && Numbers[i].Count > 0)
                 {
                     for (int j = 0; j < GameplayController.Instance.LinesCount; j++)
                     {

@@ -178,11 +178,11 @@ public class ButtonState : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
 	public IEnumerator Pulsate()
     {
-        bool temp = true;
+        bool growing = true;
 
         while (true)
 		{
-            if(temp)
+            if(growing)
             {
                 if (this.gameObject.transform.localScale != new Vector3(1.1f, 1.1f, 1.1f))
                 {
@@ -191,7 +191,7 @@ public class ButtonState : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
                 else
                 {
-                    temp = false;
+                    growing = false;
                 }
             }
 
@@ -204,7 +204,7 @@ public class ButtonState : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
                 else
                 {
-                    temp = true;
+                    growing = true;
                 }
             }
 

@@ -185,11 +185,11 @@ public class MultipleButtonState : MonoBehaviour, IPointerDownHandler, IPointerU
 
     public IEnumerator Pulsate()
     {
-        bool temp = true;
+        bool growing = true;
 
         while(true)
         {
-            if (temp)
+            if (growing)
             {
                 if (this.gameObject.transform.localScale != new Vector3(1.1f, 1.1f, 1.1f))
                 {
@@ -198,7 +198,7 @@ public class MultipleButtonState : MonoBehaviour, IPointerDownHandler, IPointerU
 
                 else
                 {
-                    temp = false;
+                    growing = false;
                 }
             }
 
@@ -211,7 +211,7 @@ public class MultipleButtonState : MonoBehaviour, IPointerDownHandler, IPointerU
 
                 else
                 {
-                    temp = true;
+                    growing = true;
                 }
             }
 
