@@ -400,11 +400,11 @@ public class GameplayController : MonoBehaviour
 
         for (int k = 0; k < activeColors.Count; k++)
         {
-            GameObject tempNumberPrefab = new GameObject();
-            tempNumberPrefab.transform.SetParent(numberParentUp.transform);
-            tempNumberPrefab.transform.localScale = new Vector3(1, 1, 1);
-            tempNumberPrefab.transform.localPosition = new Vector3(0, 0, 0);
-            tempNumberPrefab.name = activeColors[k].ToString();
+            GameObject colorNumbersObject = new GameObject();
+            colorNumbersObject.transform.SetParent(numberParentUp.transform);
+            colorNumbersObject.transform.localScale = new Vector3(1, 1, 1);
+            colorNumbersObject.transform.localPosition = new Vector3(0, 0, 0);
+            colorNumbersObject.name = activeColors[k].ToString();
 
             List <List<Number>> tempForColorsNumberList = new List<List<Number>>();
 
@@ -426,17 +426,17 @@ public class GameplayController : MonoBehaviour
                     {
                         if (numberCount > 0)
                         {
-                            GameObject prefab = Instantiate(numberPrefab);
-                            prefab.transform.SetParent(tempNumberPrefab.transform);
-                            prefab.transform.localScale = new Vector3(1, 1, 1);
+                            GameObject numberObject = Instantiate(numberPrefab);
+                            numberObject.transform.SetParent(colorNumbersObject.transform);
+                            numberObject.transform.localScale = new Vector3(1, 1, 1);
 
-                            prefab.GetComponent<Number>().MyValue = numberCount.ToString();
-                            prefab.GetComponent<Number>().MyColor = activeColors[k];
-                            prefab.GetComponent<Number>().Cells = tempCells;
-                            prefab.GetComponent<Number>().ResetNumber();
+                            numberObject.GetComponent<Number>().MyValue = numberCount.ToString();
+                            numberObject.GetComponent<Number>().MyColor = activeColors[k];
+                            numberObject.GetComponent<Number>().Cells = tempCells;
+                            numberObject.GetComponent<Number>().ResetNumber();
 
-                            Numbers.Add(prefab.GetComponent<Number>());
-                            tempLineNumber.Add(prefab.GetComponent<Number>());
+                            Numbers.Add(numberObject.GetComponent<Number>());
+                            tempLineNumber.Add(numberObject.GetComponent<Number>());
                             numberCount = 0;
                             tempCells = new List<Cell>();
                         }
@@ -445,17 +445,17 @@ public class GameplayController : MonoBehaviour
 
                 if (numberCount > 0)
                 {
-                    GameObject prefab = Instantiate(numberPrefab);
-                    prefab.transform.SetParent(tempNumberPrefab.transform);
-                    prefab.transform.localScale = new Vector3(1, 1, 1);
+                    GameObject numberObject = Instantiate(numberPrefab);
+                    numberObject.transform.SetParent(colorNumbersObject.transform);
+                    numberObject.transform.localScale = new Vector3(1, 1, 1);
 
-                    prefab.GetComponent<Number>().MyValue = numberCount.ToString();
-                    prefab.GetComponent<Number>().MyColor = activeColors[k];
-                    prefab.GetComponent<Number>().Cells = tempCells;
-                    prefab.GetComponent<Number>().ResetNumber();
+                    numberObject.GetComponent<Number>().MyValue = numberCount.ToString();
+                    numberObject.GetComponent<Number>().MyColor = activeColors[k];
+                    numberObject.GetComponent<Number>().Cells = tempCells;
+                    numberObject.GetComponent<Number>().ResetNumber();
 
-                    Numbers.Add(prefab.GetComponent<Number>());
-                    tempLineNumber.Add(prefab.GetComponent<Number>());
+                    Numbers.Add(numberObject.GetComponent<Number>());
+                    tempLineNumber.Add(numberObject.GetComponent<Number>());
                     numberCount = 0;
                     tempCells = new List<Cell>();
                 }
@@ -503,11 +503,11 @@ public class GameplayController : MonoBehaviour
 
         for (int k = 0; k < activeColors.Count; k++)
         {
-            GameObject tempNumberPrefab = new GameObject();
-            tempNumberPrefab.transform.SetParent(numberParentLeft.transform);
-            tempNumberPrefab.transform.localScale = new Vector3(1, 1, 1);
-            tempNumberPrefab.transform.localPosition = new Vector3(0, 0, 0);
-            tempNumberPrefab.name = activeColors[k].ToString();
+            GameObject colorNumbersObject = new GameObject();
+            colorNumbersObject.transform.SetParent(numberParentLeft.transform);
+            colorNumbersObject.transform.localScale = new Vector3(1, 1, 1);
+            colorNumbersObject.transform.localPosition = new Vector3(0, 0, 0);
+            colorNumbersObject.name = activeColors[k].ToString();
 
             List<List<Number>> tempForColorsNumberList = new List<List<Number>>();
 
@@ -538,17 +538,17 @@ public class GameplayController : MonoBehaviour
                         if (numberCount > 0)
                         {
 
-                            GameObject prefab = Instantiate(numberPrefab);
-                            prefab.transform.SetParent(tempNumberPrefab.transform);
-                            prefab.transform.localScale = new Vector3(1, 1, 1);
+                            GameObject numberObject = Instantiate(numberPrefab);
+                            numberObject.transform.SetParent(colorNumbersObject.transform);
+                            numberObject.transform.localScale = new Vector3(1, 1, 1);
 
-                            prefab.GetComponent <Number>().MyValue = numberCount.ToString();
-                            prefab.GetComponent <Number>().MyColor = activeColors[k];
-                            prefab.GetComponent <Number>().Cells = tempCells;
-                            prefab.GetComponent <Number>().ResetNumber();
+                            numberObject.GetComponent <Number>().MyValue = numberCount.ToString();
+                            numberObject.GetComponent <Number>().MyColor = activeColors[k];
+                            numberObject.GetComponent <Number>().Cells = tempCells;
+                            numberObject.GetComponent <Number>().ResetNumber();
 
-                            Numbers.Add(prefab.GetComponent<Number>());
-                            tempLineNumber.Add(prefab.GetComponent<Number>());
+                            Numbers.Add(numberObject.GetComponent<Number>());
+                            tempLineNumber.Add(numberObject.GetComponent<Number>());
                             numberCount = 0;
                             tempCells = new List<Cell>();
                         }
@@ -557,17 +557,17 @@ public class GameplayController : MonoBehaviour
 
                 if (numberCount > 0)
                 {
-                    GameObject prefab = Instantiate(numberPrefab);
-                    prefab.transform.SetParent(tempNumberPrefab.transform);
-                    prefab.transform.localScale = new Vector3(1, 1, 1);
+                    GameObject numberObject = Instantiate(numberPrefab);
+                    numberObject.transform.SetParent(colorNumbersObject.transform);
+                    numberObject.transform.localScale = new Vector3(1, 1, 1);
 
-                    prefab.GetComponent <Number>().MyValue = numberCount.ToString();
-                    prefab.GetComponent <Number>().MyColor = activeColors[k];
-                    prefab.GetComponent<Number>().Cells = tempCells;
-                    prefab.GetComponent<Number>().ResetNumber();
+                    numberObject.GetComponent <Number>().MyValue = numberCount.ToString();
+                    numberObject.GetComponent <Number>().MyColor = activeColors[k];
+                    numberObject.GetComponent<Number>().Cells = tempCells;
+                    numberObject.GetComponent<Number>().ResetNumber();
 
-                    Numbers.Add(prefab.GetComponent<Number>());
-                    tempLineNumber.Add(prefab.GetComponent<Number>());
+                    Numbers.Add(numberObject.GetComponent<Number>());
+                    tempLineNumber.Add(numberObject.GetComponent<Number>());
                     numberCount = 0;
                     tempCells = new List<Cell>();
                 }
