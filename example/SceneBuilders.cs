@@ -132,7 +132,7 @@ namespace Example
                 splash.sprite = Sprite("Splash " + i);
                 splashScreens.SplashScreenObjects.Add(splash.gameObject);
                 splashScreens.SplashScreenImages.Add(splash);
-                splashScreens.SplashScreenTransfroms.Add(splash.GetComponent<RectTransform>());
+                splashScreens.SplashScreenTransforms.Add(splash.GetComponent<RectTransform>());
             }
             splashScreens.SplashScreenCount = 2;
 
@@ -247,7 +247,7 @@ namespace Example
                 TextMeshProUGUI label = Text("Label " + (i + 1), sizes.gameObject);
                 label.fontSize = 30 + 4 * ((i + 1) % 3);
                 sizes.Texts.Add(label);
-                language.LocalizationModules.Add(new LocalizationModule { Key = keys[i], LocalizableMeshText = label, ToLowe = i == 0 });
+                language.LocalizationModules.Add(new LocalizationModule { Key = keys[i], LocalizableMeshText = label, ToUpper = i == 0 });
             }
         }
 
@@ -266,7 +266,7 @@ namespace Example
             ButtonState previous = ButtonState("Previous Page", null, () => pages.PreviousPage());
             ButtonState next = ButtonState("Next Page", null, () => pages.NextPage());
             pages = Add<PagesSwitcher>("Pages");
-            pages.PreviosPageButton = previous;
+            pages.PreviousPageButton = previous;
             pages.NextPageButton = next;
             pages.Page = Object("Level Pages", pages.gameObject);
             pages.MaxPages = 2;

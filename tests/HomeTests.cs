@@ -70,10 +70,10 @@ public class HomeTests : GameTest
         Assert.Contains("{\"achieved\":true,\"id\":3}", SavedPlayers());
 
         PagesSwitcher pages = home.PagesSwitcher;
-        Assert.True(pages.PreviosPageButton.OnDisabled);
+        Assert.True(pages.PreviousPageButton.OnDisabled);
         Do("call PagesSwitcher.NextPage");
         Assert.Equal(new Vector3(-1920, 0, 0), pages.Page.transform.localPosition);
-        Assert.False(pages.PreviosPageButton.OnDisabled);
+        Assert.False(pages.PreviousPageButton.OnDisabled);
         Assert.True(pages.NextPageButton.OnDisabled);
         Do("call PagesSwitcher.PreviousPage");
         Assert.Equal(Vector3.zero, pages.Page.transform.localPosition);

@@ -26,8 +26,8 @@ public class InterfaceTests : GameTest
         Do("wait 0");
         SplashScreenController splash = The<SplashScreenController>();
         Assert.Equal(64, splash.SplashScreenImages[0].sprite.texture.width);
-        Assert.Equal(new Vector2(64, 32), splash.SplashScreenTransfroms[0].sizeDelta);
-        Assert.Equal(new Vector2(40, 20), splash.SplashScreenTransfroms[1].sizeDelta);
+        Assert.Equal(new Vector2(64, 32), splash.SplashScreenTransforms[0].sizeDelta);
+        Assert.Equal(new Vector2(40, 20), splash.SplashScreenTransforms[1].sizeDelta);
         Assert.True(splash.SplashScreenObjects[0].activeSelf);
 
         Directory.Delete(Path.Combine(folder, "logo"), true);
@@ -36,7 +36,7 @@ public class InterfaceTests : GameTest
         Do("wait 0");
         splash = The<SplashScreenController>();
         Assert.Equal(1, splash.SplashScreenCount);
-        Assert.Equal(new Vector2(30, 10), splash.SplashScreenTransfroms[0].sizeDelta);
+        Assert.Equal(new Vector2(30, 10), splash.SplashScreenTransforms[0].sizeDelta);
         Do("wait 4");
         Assert.False(splash.SplashScreenObjects[1].activeSelf);
         Assert.Equal(Scenes.Title, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -81,10 +81,10 @@ public class InterfaceTests : GameTest
         Engine.SetMouseButton(0, false);
         Engine.Frame();
         Assert.Same(next.Hover, next.ButtonImage.sprite);
-        Engine.Hover(pages.PreviosPageButton.gameObject);
+        Engine.Hover(pages.PreviousPageButton.gameObject);
         Engine.Frame();
         Assert.Same(next.Normal, next.ButtonImage.sprite);
-        Assert.Same(pages.PreviosPageButton.Disable, pages.PreviosPageButton.ButtonImage.sprite);
+        Assert.Same(pages.PreviousPageButton.Disable, pages.PreviousPageButton.ButtonImage.sprite);
 
         Do("key Keypad9", "call Comics.Close", "call PlayerController.EnablePlayersWindow on");
         DataButtonState create = PlayerController.Instance.PlayerCreateButton.DataButttonsState[0];

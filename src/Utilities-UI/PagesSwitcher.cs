@@ -114,7 +114,7 @@ public class PagesSwitcher : MonoBehaviour
             nextPageButton = value;
         }
     }
-    public ButtonState PreviosPageButton
+    public ButtonState PreviousPageButton
     {
         get
         {
@@ -134,9 +134,9 @@ public class PagesSwitcher : MonoBehaviour
         if (MaxPages > 0)
         {
             if (CurrentPage == 0)
-                PreviosPageButton.Disabled();
+                PreviousPageButton.Disabled();
             else
-                PreviosPageButton.Enabled();
+                PreviousPageButton.Enabled();
             if (CurrentPage == (MaxPages - 1))
                 NextPageButton.Disabled();
             else
@@ -144,7 +144,7 @@ public class PagesSwitcher : MonoBehaviour
         }
         else
         {
-            PreviosPageButton.Disabled();
+            PreviousPageButton.Disabled();
             NextPageButton.Disabled();
         }
     }
@@ -184,7 +184,7 @@ public class PagesSwitcher : MonoBehaviour
         StopAllCoroutines();
         MovingPage = false;
         CurrentPage = MaxPages - 1;
-        PreviosPageButton.Enabled();
+        PreviousPageButton.Enabled();
         NextPageButton.Disabled();
         Page.transform.localPosition = StartPagePosition + (StepPagePosition * CurrentPage);
     }
@@ -196,7 +196,7 @@ public class PagesSwitcher : MonoBehaviour
         StopAllCoroutines();
         MovingPage = false;
         CurrentPage = 0;
-        PreviosPageButton.Disabled();
+        PreviousPageButton.Disabled();
         NextPageButton.Enabled();
         Page.transform.localPosition = StartPagePosition;
     }
@@ -209,9 +209,9 @@ public class PagesSwitcher : MonoBehaviour
         if (MaxPages > 0)
         {
             if (CurrentPage == 0)
-                PreviosPageButton.Disabled();
+                PreviousPageButton.Disabled();
             else
-                PreviosPageButton.Enabled();
+                PreviousPageButton.Enabled();
             if (CurrentPage == (MaxPages - 1))
                 NextPageButton.Disabled();
             else
@@ -219,7 +219,7 @@ public class PagesSwitcher : MonoBehaviour
         }
         else
         {
-            PreviosPageButton.Disabled();
+            PreviousPageButton.Disabled();
             NextPageButton.Disabled();
         }
     }
@@ -233,9 +233,9 @@ public class PagesSwitcher : MonoBehaviour
         if (MaxPages > 0)
         {
             if (CurrentPage == 0)
-                PreviosPageButton.Disabled();
+                PreviousPageButton.Disabled();
             else
-                PreviosPageButton.Enabled();
+                PreviousPageButton.Enabled();
             if (CurrentPage == (MaxPages - 1))
                 NextPageButton.Disabled();
             else
@@ -243,7 +243,7 @@ public class PagesSwitcher : MonoBehaviour
         }
         else
         {
-            PreviosPageButton.Disabled();
+            PreviousPageButton.Disabled();
             NextPageButton.Disabled();
         }
     }

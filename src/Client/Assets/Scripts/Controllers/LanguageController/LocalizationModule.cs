@@ -23,7 +23,7 @@ public class LocalizationModule
 
 	public TextMeshProUGUI LocalizableMeshText { get { return localizableMeshText; } set { localizableMeshText = value; } }
 
-	public bool ToLowe { get { return toLower; } set { toLower = value; } }
+	public bool ToUpper { get { return toLower; } set { toLower = value; } }
 
 	#endregion
 
@@ -33,7 +33,7 @@ public class LocalizationModule
 	{
 		string 	text = Localizator.GetText(Key);
 
-		if(ToLowe)
+		if(ToUpper)
 		{
 			text = text.ToUpper();
 		}

@@ -33,7 +33,7 @@ public class SplashScreenController : MonoBehaviour
 
     public List<Image> SplashScreenImages { get { return splashScreenImages; } set { splashScreenImages = value; } }
 
-    public List<RectTransform> SplashScreenTransfroms { get { return splashScreenTransforms; } set { splashScreenTransforms = value; } }
+    public List<RectTransform> SplashScreenTransforms { get { return splashScreenTransforms; } set { splashScreenTransforms = value; } }
 
     public int SplashScreenCount { get { return splashScreenCount; } set { splashScreenCount = value; } }
 
@@ -79,7 +79,7 @@ public class SplashScreenController : MonoBehaviour
                     yield return www;
 
                     this.SplashScreenImages[count].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10);
-                    this.SplashScreenTransfroms[count].sizeDelta = new Vector2(www.texture.width, www.texture.height);
+                    this.SplashScreenTransforms[count].sizeDelta = new Vector2(www.texture.width, www.texture.height);
 
                     count++;
                 }
@@ -109,7 +109,7 @@ public class SplashScreenController : MonoBehaviour
 			        yield return www;
 			        
         			this.SplashScreenImages[count].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10);
-			        this.SplashScreenTransfroms[count].sizeDelta = new Vector2(www.texture.width, www.texture.height);
+			        this.SplashScreenTransforms[count].sizeDelta = new Vector2(www.texture.width, www.texture.height);
 			        
 			        count++;
 			    }
