@@ -35,9 +35,9 @@ public class HintObject : MovingObject
     /// <summary>
     /// Метод иниализации подсказки. Обновляет конечную позицию и начальную позицию
     /// </summary>
-    public void Initialize(Vector3 poistion, Cell cell)
+    public void Initialize(Vector3 position, Cell cell)
     {
-        FinishPosition = new Vector3(poistion.x, poistion.y, this.transform.position.z);
+        FinishPosition = new Vector3(position.x, position.y, this.transform.position.z);
         CurrentPosition = this.transform.position;
         CurrentCell = cell;
         // Начинаем движение

@@ -598,7 +598,7 @@ public class PlayerController : MonoBehaviour
     #endregion
 
     #region CREATE PLAYER WINDOW METHODS
-    IEnumerator InstilizePlayerCreateDefaultName()
+    IEnumerator InitializePlayerCreateDefaultName()
     {
         PlayerNameInputField.text = "";
         PlayerNameInputField.ActivateInputField();
@@ -622,7 +622,7 @@ public class PlayerController : MonoBehaviour
     {
         // create player default name
         CreatePlayerWindow.SetActive(value);
-        StartCoroutine(InstilizePlayerCreateDefaultName());
+        StartCoroutine(InitializePlayerCreateDefaultName());
         if (ContainsPlayer(PlayerNameInputField.text))
         {
             PlayerCreateWindowButton.Disabled();

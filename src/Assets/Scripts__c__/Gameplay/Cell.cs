@@ -383,14 +383,14 @@ public class Cell : MonoBehaviour
     /// <summary>
     /// Очищает ячейку (наведение)
     /// </summary>
-    public void CleanCell(bool enableMistacke)
+    public void CleanCell(bool enableMistake)
     {
         if (IsDone && MyColor != GameplayController.Instance.NormalColor)
         {
             MyNumber.gameObject.SetActive(false);
             MyNumber.text = "";
 
-            if (!enableMistacke)
+            if (!enableMistake)
                 MistakeObject.SetActive(false);
             
             IsDrawing = false;
@@ -400,7 +400,7 @@ public class Cell : MonoBehaviour
         MyNumber.gameObject.SetActive(false);
         MyNumber.text = "";
 
-        if (!enableMistacke)
+        if (!enableMistake)
             MistakeObject.SetActive(false); 
         
         IsDrawing = false;
