@@ -326,7 +326,7 @@ public class GameplayController : MonoBehaviour
         CreateNumbers();
         CreateNumbersPanels();
         CreateBorder();
-        CreateColorButttons();
+        CreateColorButtons();
 
         GridMainObject.GetComponent<RectTransform>().sizeDelta = new Vector2(ColomnsCount * 50 + 5 * (LinesCount%5), LinesCount * 50 + 5*(LinesCount % 5));
     }
@@ -346,7 +346,7 @@ public class GameplayController : MonoBehaviour
         return cell.gameObject.GetComponent<Cell>();
     }
 
-    public void CreateColorButttons()
+    public void CreateColorButtons()
     {
         CurrentColors = new List<Color>();
 
@@ -1000,7 +1000,7 @@ public class GameplayController : MonoBehaviour
             }
             else
             {
-                GameplayAnimationController.Instance.ColorCompliteAnimation();
+                GameplayAnimationController.Instance.ColorCompleteAnimation();
             }
         }
     }

@@ -25,7 +25,7 @@ public class GameplayAnimationController : MonoBehaviour
         GameplayAnimator.Play("Gameplay Text Enable");
     }
 
-    public void ColorCompliteAnimation()
+    public void ColorCompleteAnimation()
     {
         EnableAnimation(Localizator.GetText("game_color_complete_txt"));
     }
